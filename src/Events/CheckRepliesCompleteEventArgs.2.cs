@@ -1,0 +1,9 @@
+namespace LorleDor.Events
+{
+	/// <summary>
+	/// GetRepliesComplete event argument class.
+	/// <para>See the <seealso cref="MessageController.CheckRepliesComplete">CheckRepliesComplete</seealso> event</para>
+	/// </summary>
+	public delegate void CheckRepliesCompleteEventHandler(object sender, CheckRepliesCompleteEventArgs e);
+
+}

@@ -1,0 +1,9 @@
+namespace LorleDor.Events
+{
+	/// <summary>
+	/// Handler for errors raised during messaging operations.
+	/// </summary>
+	public delegate void ErrorThrownEventHandler(object sender, ErrorThrownEventArgs e);
+
+
+}

@@ -1,0 +1,9 @@
+namespace LorleDor.Events
+{
+	/// <summary>
+	/// SendMessageComplete event argument class.
+	/// <para>See the <seealso cref="MessageController.SendMessagesComplete">SendMessagesComplete</seealso> event</para>
+	/// </summary>
+	public delegate void SendMessagesCompleteEventHandler(object sender, SendMessagesCompleteEventArgs e);
+
+}
