@@ -22,6 +22,7 @@ using LorleDor.Exceptions;
 using System.ComponentModel;
 
 using LorleDor.UI.Editors;
+using LorleDor.Utils;
 
 
 
@@ -39,6 +40,8 @@ namespace LorleDor
         private string _user = "";
 
         private string _password = "";
+
+        private string _newPassword;
 
         private string _contactEmail = "";
 
@@ -114,6 +117,17 @@ namespace LorleDor
 
             get { return _password; }
 
+        }
+
+
+
+        /// <summary>
+        /// A new password
+        /// </summary>
+        public string NewPassword
+        {
+            set { _newPassword = value; }
+            get { return _newPassword; }
         }
 
 
@@ -223,6 +237,18 @@ namespace LorleDor
                 Password = newPassword;
             }
             return ret.Success;
+        }
+
+
+
+        /// <summary>
+        /// Represent this object as a string
+        /// </summary>
+        /// <returns>The User.Password set as the current value of the User and Password properties</returns>
+        public override string ToString()
+        {
+            // Output includes the password in plain text.
+            return "User: " + this.User + ", Password: " + this.Password;
         }
 
 

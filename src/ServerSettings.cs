@@ -10,7 +10,7 @@ using LorleDor.Gateway;
 using LorleDor.Diagnostics;
 using LorleDor.Common;
 using LorleDor.Messaging;
-using System.Windows.Forms;
+using LorleDor.Utils;
 
 namespace LorleDor
 {
@@ -54,6 +54,7 @@ namespace LorleDor
             }
         }
 
+        [XmlIgnore]
         public TimeSpan MinCheckReplyInterval
         {
             get { return _minCheckReplyInterval; }

@@ -13,7 +13,7 @@ namespace LorleDor.Diagnostics
 	/// </summary>
 	public abstract class Logger
 	{
-		private static string _applicationName;
+		private static string _applicationName = string.Empty;
 		private List<string> MemoryLog = new List<string>();
 		private int memlogcapacity = 1000;
 

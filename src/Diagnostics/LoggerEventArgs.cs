@@ -17,5 +17,9 @@ namespace LorleDor.Diagnostics {
             get { return _message; }
             set { _message = value; }
         }
+
+        public string Text {
+            get { return _message; }
+        }
 	}
 }

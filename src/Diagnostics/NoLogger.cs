@@ -13,7 +13,7 @@ namespace LorleDor.Diagnostics {
             //  Don't write anything if the Message Type
             //  is more verbose than our current logging
             //  level.
-            if (Logger.Verbosity < Type)
+            if ((int)Logger.Verbosity < (int)Type)
                 return;
             else
                 RaiseWriteLog(Text);
@@ -28,7 +28,7 @@ namespace LorleDor.Diagnostics {
 			//  Don't write anything if the Message Type
 			//  is more verbose than our current logging
 			//  level.
-			if (Logger.Verbosity < Type)
+			if ((int)Logger.Verbosity < (int)Type)
 				return;
 
             string sText = "";
@@ -54,7 +54,7 @@ namespace LorleDor.Diagnostics {
         /// Exceptions count as Error entries for the verbosity check.
         /// </summary>
         public override void WriteException(System.Exception ex) {
-			if (Logger.Verbosity < LogEntryType.Error)
+			if ((int)Logger.Verbosity < (int)LogEntryType.Error)
 				return;
 			else
                 RaiseWriteLog(ex.ToString());

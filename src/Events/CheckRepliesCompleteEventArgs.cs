@@ -22,7 +22,7 @@ namespace LorleDor.Events {
         }
 
         // Constructor for a check replies request.
-        internal CheckRepliesCompleteEventArgs(RepliesReturn repliesReturn) {
+        internal CheckRepliesCompleteEventArgs(Gateway.v2.RepliesReturn repliesReturn) {
             // Copies the parsed replies and delivery reports into the result.
             _checkRepliesResult = new CheckRepliesResult(repliesReturn);
         }

@@ -91,7 +91,7 @@ namespace LorleDor.Voice
                 MessageID,
                 PhoneNumber2,
                 Delay,
-                Recurring.Duration,
+                ((Schedule.Recurrence)Recurring).Duration,
                 Recurring.Param1,
                 Recurring.Param2,
                 MessageText);           

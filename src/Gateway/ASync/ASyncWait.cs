@@ -9,7 +9,7 @@ namespace LorleDor.Gateway.ASync
     /// </summary>
     class ASyncWait : ASyncCommand
     {
-        private delegate ASyncCommand.Return ASyncWaitDelegate(TimeSpan TimeToWait);
+        private delegate Return ASyncWaitDelegate(TimeSpan TimeToWait);
         private ASyncWaitDelegate _invoke;
         private TimeSpan _waitTime;
         private Delegate _RunOnComplete;
@@ -41,7 +41,7 @@ namespace LorleDor.Gateway.ASync
         
         
 
-        private ASyncCommand.Return Wait(TimeSpan TimeToWait)
+        private Return Wait(TimeSpan TimeToWait)
         {
             // The wait runs in five-second steps, so a cancel is noticed only at the end of a
             // step. Example: 23 seconds gives 23 / 5 = 4.6 and five steps, 25 seconds in all;
@@ -54,7 +54,7 @@ namespace LorleDor.Gateway.ASync
                 Thread.Sleep(5000);
                 if (_cancelled) break;
             }
-            return new ASyncCommand.Return();
+            return new Return();
         }
 
         public void Execute()
@@ -79,7 +79,7 @@ namespace LorleDor.Gateway.ASync
         {
             // EndInvoke must be called on the same delegate to finish the asynchronous call and
             // collect its result.
-            ASyncCommand.Return result = _invoke.EndInvoke(ar);
+            Return result = _invoke.EndInvoke(ar);
             _isExecuting = false;
             RaiseComplete(result, null);
 

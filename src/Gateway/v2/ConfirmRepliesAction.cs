@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using LorleDor.Exceptions;
+using LorleDor.Messaging;
 
 namespace LorleDor.Gateway.v2
 {
