@@ -77,7 +77,7 @@ namespace LorleDor.Gateway.ASync {
         /// Handlers whose target is a control needing marshalling are posted to its thread with
         /// BeginInvoke; the rest run synchronously on the calling thread.
         /// </summary>
-        private void InvokeEvent(Delegate E, object[] args) {
+        internal static void InvokeEvent(Delegate E, object[] args) {
 
             // When events are disabled globally, no handler runs, including completion and error.
             if (MessageController.DisableEvents)

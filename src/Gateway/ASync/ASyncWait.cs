@@ -4,8 +4,8 @@ using System.Threading;
 namespace LorleDor.Gateway.ASync
 {
     /// <summary>
-    /// Runs a timed wait on a delegate thread and raises completion when it ends, either after the
-    /// full time or early after Cancel.
+    /// Runs a timed wait on a delegate thread; when it ends after the full time it runs
+    /// RunOnComplete, and either way, or early after Cancel, it raises completion.
     /// </summary>
     class ASyncWait : ASyncCommand
     {
@@ -81,6 +81,8 @@ namespace LorleDor.Gateway.ASync
             // collect its result.
             Return result = _invoke.EndInvoke(ar);
             _isExecuting = false;
+            if (!_cancelled && _RunOnComplete != null)
+                _RunOnComplete.DynamicInvoke(_args);
             RaiseComplete(result, null);
 
         }
