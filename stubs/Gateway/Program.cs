@@ -27,14 +27,18 @@ namespace Gateway
         public DateTime Taken = DateTime.Now;
     }
 
-    /// <summary>A reply or a delivery report waiting for a check and a confirm.</summary>
+    /// <summary>
+    /// A reply ("ID NUMBER AGE TEXT") or a delivery report ("ID STATUS AGE") waiting for a check
+    /// and a confirm: the fields before the age, and the text after it.
+    /// </summary>
     class Pending
     {
-        public string Line;
+        public string Head;
+        public string Text = "";
         public DateTime Since;
         public string Format(DateTime now)
         {
-            return string.Format(Line, (int)now.Subtract(Since).TotalSeconds);
+            return Head + " " + (int)now.Subtract(Since).TotalSeconds + Text;
         }
     }
 
@@ -251,8 +255,8 @@ namespace Gateway
                 account.Credits--;
                 Console.WriteLine("{0}: message {1} to {2}: {3}", account.User, message.Id, message.Number, message.Text);
                 bool reportAsked = part.Length > 4 && part[4] == "1";
-                if (reportAsked && !account.Waiting.Exists(p => p.Line.StartsWith(message.Id + " D ")))
-                    account.Waiting.Add(new Pending { Line = message.Id + " D {0}", Since = message.Taken });
+                if (reportAsked && !account.Waiting.Exists(p => p.Head == message.Id + " D"))
+                    account.Waiting.Add(new Pending { Head = message.Id + " D", Since = message.Taken });
             }
             return new List<string> { string.Format("100 OK {0} credits remaining", account.Credits) };
         }
@@ -274,7 +278,7 @@ namespace Gateway
                 if (sent == null)
                     return "no message was sent to " + from;
                 string text = Regex.Replace(form["text"] ?? "", @"\s+", " ").Trim();
-                account.Waiting.Add(new Pending { Line = string.Format("{0} {1} {{0}} {2}", sent.Id, from, text.Replace("{", "{{").Replace("}", "}}")), Since = DateTime.Now });
+                account.Waiting.Add(new Pending { Head = sent.Id + " " + from, Text = " " + text, Since = DateTime.Now });
                 Console.WriteLine("{0}: reply to message {1} from {2}: {3}", account.User, sent.Id, from, text);
                 return "kept as a reply to message " + sent.Id;
             }
