@@ -1,13 +1,18 @@
 namespace LorleDor.Diagnostics
 {
 	using System;
+	using System.Net;
+	using System.Text;
+	using LorleDor.Messaging;
 
 	/// <summary>
-	/// Logger of type Web; only exception logging and the fixed type and settings are implemented
-	/// here.
+	/// Logger of type Web: POSTs each line as UTF-8 text to a URL, through the settings' proxy
+	/// when it is in use.
 	/// </summary>
 	public class WebLogger:Logger
 	{
+		private string _URL = "";
+
 		/// <summary>
 		/// Parameterless constructor kept internal so only this assembly can create one without a
 		/// URL.
@@ -20,7 +25,7 @@ namespace LorleDor.Diagnostics
 		/// Initializes a new instance of the <see cref="WebLogger"/> class.
 		/// </summary>
 		/// <param name="URL">The URL.</param>
-		public WebLogger(string URL) { throw new Exception("The method or operation is not implemented."); }
+		public WebLogger(string URL) { _URL = URL; }
 
 
 		/// <summary>
@@ -30,7 +35,21 @@ namespace LorleDor.Diagnostics
 		/// <param name="text">The text to log.</param>
 		public override void WriteLine(LogEntryType Type, string Text)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			if ((int)Logger.Verbosity < (int)Type) return;
+
+			// Laid out as a text log line: application name, sortable timestamp, managed thread id
+			// and text, separated by tabs. A failed post is passed to the caller.
+			using (WebClient client = new WebClient())
+			{
+				ProxyDetails proxy = MessageController.Settings.Proxy;
+				if (proxy.UseProxy)
+					client.Proxy = proxy.GetProxy();
+				client.Encoding = Encoding.UTF8;
+				client.Headers[HttpRequestHeader.ContentType] = "text/plain; charset=utf-8";
+				client.UploadString(_URL, string.Format("{0}\t{1:s}\t{2}\t{3}",
+					Logger.ApplicationName, DateTime.Now, System.Threading.Thread.CurrentThread.ManagedThreadId, Text));
+			}
+			this.RaiseWriteLog(Text);
 		}
 
 		/// <summary>
@@ -41,14 +60,16 @@ namespace LorleDor.Diagnostics
 		/// <param name="args">The args for the Text parameter.</param>
 		public override void WriteLine(LogEntryType Type, string Format, params object[] args)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			if ((int)Logger.Verbosity < (int)Type) return;
+
+			this.WriteLine(Type, string.Format(Format, args));
 		}
 
 
 
 
 		/// <summary>
-		/// Routes through WriteLine at Error level, so it throws the same way WriteLine does.
+		/// Routes through WriteLine at Error level.
 		/// </summary>
 		public override void WriteException(Exception ex)
 		{
@@ -62,11 +83,11 @@ namespace LorleDor.Diagnostics
 		}
 
 		/// <summary>
-		/// No settings to report, so an empty string is returned.
+		/// The URL, so a saved logger can be created again.
 		/// </summary>
 		public override string Settings
 		{
-			get { return ""; }
+			get { return _URL; }
 		}
 
 	}

@@ -1,7 +1,8 @@
 // Stand-in for the messaging gateway servers (sms0.gateway.example and the rest), which can't be
 // had. It plays the gateway for real on 127.0.0.1: the library reaches it as its HTTP proxy, so the
 // library's server list stays as written. It reads the m4u request text that the v2 actions post
-// and answers in the SMSMASTER page they read; a handset's reply comes in as a POST to /reply.
+// and answers in the SMSMASTER page they read; a handset's reply comes in as a POST to /reply, and
+// a web logger's line as a POST to /log.
 //
 //   mono Gateway.exe PORT user:password:credits [more accounts]
 using System;
@@ -63,6 +64,9 @@ namespace Gateway
         private TcpListener _listener;
 
         public int Port { get; private set; }
+
+        /// <summary>The lines posted to /log, in the order they came.</summary>
+        public readonly List<string> LogLines = new List<string>();
 
         /// <summary>Gateway requests answered so far.</summary>
         public int Requests { get; private set; }
@@ -136,6 +140,12 @@ namespace Gateway
                     string text = Encoding.UTF8.GetString(body);
                     if (requestLine[0] == "POST" && path == "/reply")
                         Respond(stream, "200 OK", "text/plain", AddReply(HttpUtility.ParseQueryString(text)) + "\n");
+                    else if (requestLine[0] == "POST" && path == "/log")
+                    {
+                        lock (_lock) LogLines.Add(text);
+                        Console.WriteLine("log: " + text);
+                        Respond(stream, "200 OK", "text/plain", "logged\n");
+                    }
                     else if (requestLine[0] == "POST")
                         Respond(stream, "200 OK", "text/html", Page(Handle(text)));
                     else

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using LorleDor.Diagnostics;
+using Microsoft.Win32;
 using Xunit;
 
 namespace LorleDor.Tests
@@ -65,6 +66,30 @@ namespace LorleDor.Tests
             Assert.False(StandIn.Logged("hidden info"));
             Assert.True(StandIn.Logged("shown error"));
             Assert.Contains("shown error", logger.GetLog());
+        }
+
+        [Fact]
+        public void WebLoggerPostsWhatTheVerbosityAllowsThroughTheProxyAndIsSavedByItsUrl()
+        {
+            ServerSettings settings = StandIn.Reset();
+            Logger.Verbosity = LogVerbosity.Medium;
+            // a host that can't be reached, so the line must go through the proxy, the stand-in
+            settings.Logger = Logger.CreateLogger(LogType.Web, "http://logs.gateway.example/log");
+
+            settings.Logger.WriteLine(LogEntryType.Info, "web info {0}", 1);
+            settings.Logger.WriteLine(LogEntryType.Extra, "web extra");
+
+            Assert.Contains(StandIn.Server.LogLines, line => line.EndsWith("\tweb info 1"));
+            Assert.DoesNotContain(StandIn.Server.LogLines, line => line.Contains("web extra"));
+            Assert.True(StandIn.Logged("web info 1"));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\LorleDorTests\" + Guid.NewGuid()))
+            {
+                Assert.True(settings.SaveSettings(key));
+                ServerSettings loaded = new ServerSettings();
+                Assert.True(loaded.LoadSettings(key));
+                Assert.IsType<WebLogger>(loaded.Logger);
+                Assert.Equal("http://logs.gateway.example/log", loaded.Logger.Settings);
+            }
         }
 
         [Fact]
