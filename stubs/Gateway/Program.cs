@@ -209,7 +209,7 @@ namespace Gateway
             {
                 Requests++;
                 GatewayAccount account;
-                string user = (fields["USER"] ?? "").TrimEnd('#');
+                string user = fields["USER"] ?? "";
                 if (!_accounts.TryGetValue(user, out account) || account.Password != fields["PASSWORD"])
                     return new List<string> { "510 Invalid username or password" };
 

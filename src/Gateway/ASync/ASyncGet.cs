@@ -26,10 +26,9 @@ namespace LorleDor.Gateway.ASync
         
         public void Execute()
         {
-            _invoke.BeginInvoke(_RelativeURL, new AsyncCallback(CallBack), null);
-            // Set after BeginInvoke returns, so a very fast callback could clear the flag before
-            // this line sets it again.
+            // Set before BeginInvoke, so a very fast callback cannot clear the flag first.
             _isExecuting = true;
+            _invoke.BeginInvoke(_RelativeURL, new AsyncCallback(CallBack), null);
         }
 
         private void CallBack(IAsyncResult ar)

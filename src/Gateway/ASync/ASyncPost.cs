@@ -30,10 +30,9 @@ namespace LorleDor.Gateway.ASync {
 
 		public void Execute() {
             MessageController.Settings.Logger.WriteLine(LogEntryType.Info, "Execute() called. Executing action {0}", _action.ActionType.ToString());
-			// The flag is set after BeginInvoke, so a very fast callback can clear it before this
-			// line sets it again.
-			_invoke.BeginInvoke(_account, _action, CallBack, null);
+			// The flag is set before BeginInvoke, so a very fast callback cannot clear it first.
 			_isExecuting = true;
+			_invoke.BeginInvoke(_account, _action, CallBack, null);
 		}
 
 		private void CallBack(IAsyncResult ar) {

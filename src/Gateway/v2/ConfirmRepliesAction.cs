@@ -31,7 +31,7 @@ namespace LorleDor.Gateway.v2
                 StringBuilder sb = new StringBuilder();
 
                 sb.Append("m4u\n");
-                sb.AppendFormat("USER={0}#\n", account.User);
+                sb.AppendFormat("USER={0}\n", account.User);
                 sb.AppendFormat("PASSWORD={0}\n", account.Password);
                 sb.AppendFormat("VER={0}\n", MessageController.VersionInformation);
                 // The request has no message lines: just the header, the CONFIRM_RECEIVED command

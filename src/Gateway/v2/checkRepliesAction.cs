@@ -43,9 +43,7 @@ namespace LorleDor.Gateway.v2 {
             lock (objLock) {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 sb.Append("m4u\n");
-                // The user line ends with "#", unlike the credit request; the gateway receives it
-                // exactly as written.
-                sb.AppendFormat("USER={0}#\n", account.User);
+                sb.AppendFormat("USER={0}\n", account.User);
                 sb.AppendFormat("PASSWORD={0}\n", account.Password);
                 sb.AppendFormat("VER={0}\n", MessageController.VersionInformation);
                 // Asks for the version 2.0 reply format, which the parser below reads.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -12,6 +13,9 @@ namespace LorleDor.Gateway.xml
 	abstract class Action : IAction
 	{
 		protected XmlDocument xmlDoc = new XmlDocument();
+		// A serializer built with extra types is not cached by the framework, so one is kept per
+		// action type.
+		private static readonly Dictionary<Type, XmlSerializer> Serializers = new Dictionary<Type, XmlSerializer>();
 		private int _returnValue;
 		private string _returnText;
 		internal abstract string GetPost(Account account);
@@ -65,7 +69,10 @@ namespace LorleDor.Gateway.xml
 				{
 					throw new LorleDor.Exceptions.InvalidResponseException();
 				}
-				XmlSerializer serializer = new XmlSerializer(typeof(Return), ExtraTypes(false));
+				XmlSerializer serializer;
+				lock (Serializers)
+					if (!Serializers.TryGetValue(GetType(), out serializer))
+						Serializers[GetType()] = serializer = new XmlSerializer(typeof(Return), ExtraTypes(false));
 				StringReader sr = new StringReader(Response);
 				returnClass = (Return)serializer.Deserialize(sr);
 				return returnClass;

@@ -33,7 +33,7 @@ namespace LorleDor.Gateway.xml
 		}
 
 		[XmlAttribute("NewPassword")]
-		internal string NewPassword
+		public string NewPassword
 		{
 			get { return _newPassword; }
 			set { _newPassword = value; }

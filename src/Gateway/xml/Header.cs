@@ -17,6 +17,9 @@ namespace LorleDor.Gateway.xml
     {
         private Account _account;
         internal ActionType _action;
+        // One serializer per action type, as the framework does not cache one built with extra
+        // types.
+        private static XmlSerializer _serializer;
 
         internal Header()
         {
@@ -50,8 +53,9 @@ namespace LorleDor.Gateway.xml
             XmlSerializerNamespaces xmlNamespaces = new XmlSerializerNamespaces();
             xmlNamespaces.Add("", ""); //keep it blank
             StringWriter sw = new StringWriter(new StringBuilder());
-            XmlSerializer xser = new XmlSerializer(this.GetType(), this.ExtraTypes());
-            xser.Serialize(sw, this, xmlNamespaces);
+            if (_serializer == null)
+                _serializer = new XmlSerializer(this.GetType(), this.ExtraTypes());
+            _serializer.Serialize(sw, this, xmlNamespaces);
             XmlDocument postXML = new XmlDocument();
             postXML.LoadXml(sw.ToString());
             this.Action.AddCustomXML(ref postXML);
