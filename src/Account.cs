@@ -10,6 +10,10 @@ using System.Xml.Serialization;
 
 using System.IO;
 
+using System.Security.Cryptography;
+
+using System.Text;
+
 using Microsoft.Win32;
 
 
@@ -263,7 +267,9 @@ namespace LorleDor
 
                 _user = (string)FromRegistryKey.GetValue("User", _user);
 
-                _password = (string)FromRegistryKey.GetValue("Password", _password);
+                // Saved as bytes protected for this user; an older key holds plain text.
+                object password = FromRegistryKey.GetValue("Password", _password);
+                _password = password is byte[] ? Encoding.UTF8.GetString(ProtectedData.Unprotect((byte[])password, null, DataProtectionScope.CurrentUser)) : (string)password;
 
                 string name = (string)FromRegistryKey.GetValue("ContactName", "");
                 string fname = (string)FromRegistryKey.GetValue("ContactFirstName", _contactFirstName);
@@ -273,7 +279,7 @@ namespace LorleDor
                 {
                     string[] newname = name.Split(' ');
                     fname = newname[0];
-                    lname = name.Substring(newname[0].Length);
+                    lname = name.Substring(newname[0].Length).Trim();
                 }
 
                 _contactLastName = lname;
@@ -306,7 +312,7 @@ namespace LorleDor
 
 
                 ToRegistryKey.SetValue("User", _user);
-                ToRegistryKey.SetValue("Password", _password);
+                ToRegistryKey.SetValue("Password", ProtectedData.Protect(Encoding.UTF8.GetBytes(_password), null, DataProtectionScope.CurrentUser));
                 ToRegistryKey.SetValue("ContactFirstName", _contactFirstName);
                 ToRegistryKey.SetValue("ContactLastName", _contactLastName);
                 ToRegistryKey.SetValue("ContactPhone", _contactPhone);

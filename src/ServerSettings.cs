@@ -238,6 +238,18 @@ namespace LorleDor
             }
         }
 
+        /// <summary>
+        /// AutoReceiveWaitTime in whole seconds, as the XML file holds it: the serializer writes a
+        /// TimeSpan as an empty element.
+        /// </summary>
+        [Browsable(false)]
+        [XmlElement("AutoReceiveWaitTime")]
+        public int AutoReceiveWaitSeconds
+        {
+            get { return (int)_autoReceiveWaitTime.TotalSeconds; }
+            set { _autoReceiveWaitTime = TimeSpan.FromSeconds(value); }
+        }
+
 
         [Category("Default Server Settings")]
         [DefaultValue(true)]
@@ -253,7 +265,7 @@ namespace LorleDor
         }
 
         [Category("Default Server Settings")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Description("Automatically check for replies")]
         public bool AutoCheck
         {

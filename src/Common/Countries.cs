@@ -19,6 +19,7 @@ namespace LorleDor.Common
         /// the process, so Countries.xml is read only once.
         /// </summary>
         private static Countries _all;
+        private static readonly object _allLock = new object();
 
         /// <summary>
         /// Provides access to a <b>single</b> country's details using the string country name as key.
@@ -131,6 +132,8 @@ namespace LorleDor.Common
             // the shared instance that every later lookup uses.
             get
             {
+                // One thread builds the list and applies the file while the others wait.
+                lock (_allLock)
                 if (_all == null)
                 {
                     // initialise default country list

@@ -145,7 +145,7 @@ namespace LorleDor.Diagnostics
 			// The internal constructor leaves _Source empty, so such an instance only feeds the
 			// memory log and the event.
 			if (!string.IsNullOrEmpty(_Source))
-				EventLog.WriteEntry(_Source, Text);
+				EventLog.WriteEntry(_Source, Text, Type == LogEntryType.Error ? EventLogEntryType.Error : EventLogEntryType.Information);
 			RaiseWriteLog(Text);
 		}
 
@@ -156,7 +156,7 @@ namespace LorleDor.Diagnostics
 			{
 				text = string.Format(Format, args);
 				if (!string.IsNullOrEmpty(_Source))
-					EventLog.WriteEntry(_Source, text);
+					EventLog.WriteEntry(_Source, text, Type == LogEntryType.Error ? EventLogEntryType.Error : EventLogEntryType.Information);
 				RaiseWriteLog(text);
 			}
 			catch (Exception e)

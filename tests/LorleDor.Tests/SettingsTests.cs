@@ -19,6 +19,7 @@ namespace LorleDor.Tests
             settings.LastMessageID = 77;
             settings.TimeOut = 45;
             settings.Proxy.Port = 3128;
+            settings.AutoCheck = true;
             return settings;
         }
 
@@ -30,6 +31,7 @@ namespace LorleDor.Tests
             Assert.Equal(78, loaded.NextMessageID);
             Assert.True(loaded.Proxy.UseProxy);
             Assert.Equal(3128, loaded.Proxy.Port);
+            Assert.True(loaded.AutoCheck);
             // the rebuilt server list carries the loaded timeout
             Assert.Equal(6, loaded.Servers.Count);
             Assert.All(loaded.Servers, server => Assert.Equal(45, server.TimeOut));
@@ -88,19 +90,24 @@ namespace LorleDor.Tests
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\LorleDorTests\" + Guid.NewGuid()))
             {
                 Assert.True(account.SaveSettings(key));
+                // the password is kept protected for this user, not as plain text
+                Assert.IsType<byte[]>(key.GetValue("Password"));
                 Account fromRegistry = new Account();
                 Assert.True(fromRegistry.LoadSettings(key));
+                Assert.Equal("secret1", fromRegistry.Password);
                 Assert.Equal("alice@example.org", fromRegistry.ContactEmail);
                 Assert.Equal("Smith", fromRegistry.ContactLastName);
                 Assert.Same(Countries.NZ, fromRegistry.Country);
 
-                // an older key holds one ContactName, split at its first space
+                // an older key holds one ContactName, split at its first space, and a plain password
                 key.DeleteValue("ContactFirstName");
                 key.DeleteValue("ContactLastName");
                 key.SetValue("ContactName", "Bob Jones");
+                key.SetValue("Password", "plain12");
                 Account split = new Account();
                 Assert.True(split.LoadSettings(key));
                 Assert.Equal("Bob", split.ContactFirstName);
+                Assert.Equal("plain12", split.Password);
             }
         }
     }
