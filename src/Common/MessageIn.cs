@@ -38,7 +38,7 @@ namespace LorleDor.Common
 		/// Placeholder for Received. Calculates age of message (in seconds).
 		/// </summary>
 		[XmlAttribute]
-		internal int Age {
+		public int Age {
 			// Uses local time, so Received is treated as local here despite any UTC source.
 			get { return (int)DateTime.Now.Subtract(_Received).TotalSeconds; }
 			// Sets Received to now minus the age; for example an age of 90 gives a time 90 seconds

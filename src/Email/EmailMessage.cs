@@ -11,14 +11,11 @@ namespace LorleDor.Email
 	internal class EmailMessage : MessageOut {
 
 		public EmailMessage() { }
-		/// <summary>
-		/// The MessageID assignment reads the property itself, not the MessageId parameter.
-		/// </summary>
 		public EmailMessage(string emailaddress, string MsgText, int Delay, int MessageId) {
 			this.PhoneNumber = emailaddress;
 			this.MessageText = MsgText;
 			this.Delay = Delay;
-			this.MessageID = MessageID;
+			this.MessageID = MessageId;
 		}
 		public EmailMessage(string emailaddress, string MsgText, int Delay) {
 			this.PhoneNumber = emailaddress;
@@ -69,8 +66,8 @@ namespace LorleDor.Email
 			XmlElement myMessage = doc.CreateElement("EmailMessage");
 			// The default ID -1 is left out of the XML.
 			if (MessageID != -1) AddXMLAttrib(ref myMessage, "MessageID", MessageID.ToString());
-			// The address attribute is written only when the value starts with a plus.
-			if (PhoneNumber.StartsWith("+")) AddXMLAttrib(ref myMessage, "EmailAddress", PhoneNumber);
+			// The address attribute is written whenever an address is set.
+			if (PhoneNumber.Length > 0) AddXMLAttrib(ref myMessage, "EmailAddress", PhoneNumber);
 
 			XmlElement myMessageText = doc.CreateElement("MessageText");
 			myMessageText.InnerText = MessageText;
@@ -87,6 +84,7 @@ namespace LorleDor.Email
 					Recurring.AddToXML(ref myMessage);
 				}
 			}
+			else if (Delay != 0) AddXMLAttrib(ref myMessage, "Delay", Delay.ToString());
 			MessagesNode.AppendChild(myMessage);
 		}
 	}

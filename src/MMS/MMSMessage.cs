@@ -72,7 +72,7 @@ namespace LorleDor.MMS {
 			if (ValidityPeriod != ValidPeriod.Default) {
 				AddXMLAttrib(ref oRule, "ValidityPeriod", ValidityPeriod.ToString());
 			}	
-			if (PhoneNumber.StartsWith("+")) {
+			if (PhoneNumber.Length > 0) {
 				AddXMLAttrib(ref oRule, "PhoneNumber", PhoneNumber);
 			}	
 			XmlElement oText = oDoc.CreateElement("MessageText");
@@ -90,6 +90,9 @@ namespace LorleDor.MMS {
 					// Other rules write their own child element.
 					Recurring.AddToXML(ref oRule);
 				}
+			}
+			else if (Delay != 0) {
+				AddXMLAttrib(ref oRule, "Delay", Delay.ToString());
 			}
 			MessagesNode.AppendChild(oRule);
 		}

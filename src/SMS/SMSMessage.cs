@@ -222,8 +222,8 @@ namespace LorleDor.SMS {
             if (ValidityPeriod != ValidPeriod.Default) {
                 AddXMLAttrib(ref oRule, "ValidityPeriod", ValidityPeriod.ToString());
             }
-            // The number is written only when it starts with "+".
-            if (PhoneNumber.StartsWith("+")) {
+            // The number is written whenever one is set, with or without a leading "+".
+            if (PhoneNumber.Length > 0) {
                 AddXMLAttrib(ref oRule, "PhoneNumber", PhoneNumber);
             }
             XmlElement oText = oDoc.CreateElement("MessageText");
@@ -242,6 +242,9 @@ namespace LorleDor.SMS {
                 else {
                     Recurring.AddToXML(ref oRule);
                 }
+            }
+            else if (Delay != 0) {
+                AddXMLAttrib(ref oRule, "Delay", Delay.ToString());
             }
             MessagesNode.AppendChild(oRule);
         }

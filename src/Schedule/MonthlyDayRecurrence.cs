@@ -57,7 +57,7 @@ namespace LorleDor.Schedule
                     // This counts the days forward to the chosen weekday. For a Saturday start (6)
                     // with Monday chosen (1), (7 - 6 + 1) % 7 gives 2.
                     int diff = (7 - (int)StartDate.DayOfWeek + (int)_day) % 7;
-                    StartDate.AddDays(diff);
+                    StartDate = StartDate.AddDays(diff);
                 }
                 return base.FirstDelay;
             }

@@ -125,11 +125,11 @@ namespace LorleDor.Schedule
 				if(_recurIndefinitely)
 				{
 					// Indefinite recurrence is expressed as the span to a date a hundred years
-					// ahead.
+					// ahead, held to the largest int as those seconds do not fit in one.
 					DateTime dtNow = DateTime.Now;
 					DateTime dt100 = dtNow.AddYears(100);
 					TimeSpan ts = dt100.Subtract(DateTime.Now);
-					return (int)ts.TotalSeconds;
+					return (int)Math.Min(ts.TotalSeconds, int.MaxValue);
 				}
 				else
 				{

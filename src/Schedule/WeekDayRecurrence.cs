@@ -20,13 +20,14 @@ namespace LorleDor.Schedule
 
 		internal override int Param1
 		{
-			// Param1 is always 1, and Param2 carries the day mask as an integer.
-			get { return 1; }
+			// As for a weekly rule, Param1 carries the day mask as an integer and Param2 the
+			// weeks, always 1.
+			get { return (int)_days; }
 		}
 
 		internal override int Param2
 		{
-			get { return (int)_days; }
+			get { return 1; }
 		}
 
 		public override string ToString()

@@ -59,7 +59,7 @@ namespace LorleDor.Schedule
 					// This counts the days forward to the next chosen weekday. For a Wednesday
 					// start (3) with Monday chosen (1), (7 - 3 + 1) % 7 gives 5.
 					int diff = (7 - (int)StartDate.DayOfWeek + (int)_day) % 7;
-					StartDate.AddDays(diff);
+					StartDate = StartDate.AddDays(diff);
 				}
 				return base.FirstDelay;
 			}

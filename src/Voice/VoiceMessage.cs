@@ -128,9 +128,8 @@ namespace LorleDor.Voice
                 AddXMLAttrib (ref MessageNode,"MessageID", MessageID.ToString());
             }
 
-            // The number is written only when it starts with "+"; any other number produces an
-            // element with no PhoneNumber attribute.
-            if (PhoneNumber.StartsWith("+"))
+            // The number is written whenever one is set, with or without a leading "+".
+            if (PhoneNumber.Length > 0)
             {
                 AddXMLAttrib(ref MessageNode, "PhoneNumber", PhoneNumber);
             }
@@ -159,6 +158,10 @@ namespace LorleDor.Voice
                 {
                     Recurring.AddToXML (ref MessageNode);
                 }
+            }
+            else if (Delay != 0)
+            {
+                AddXMLAttrib(ref MessageNode, "Delay", Delay.ToString());
             }
             // The finished element is appended to the Messages node only after all attributes and
             // children are added.

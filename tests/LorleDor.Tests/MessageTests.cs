@@ -1,5 +1,10 @@
 using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
 using LorleDor.Common;
+using LorleDor.Email;
+using LorleDor.Schedule;
 using LorleDor.SMS;
 using LorleDor.Voice;
 using Xunit;
@@ -70,6 +75,57 @@ namespace LorleDor.Tests
             queue.Add(wrapped);
             Assert.Equal(Message.MessageIDMinimum, wrapped.MessageID);
             Assert.Throws<LorleDor.Exceptions.InvalidMessageIdException>(() => wrapped.MessageID = -2);
+        }
+
+        [Fact]
+        public void MessagesAddedToXmlKeepTheirNumberDelayAndId()
+        {
+            StandIn.Reset();
+            XmlDocument doc = new XmlDocument();
+            XmlNode messages = doc.AppendChild(doc.CreateElement("Messages"));
+
+            new VoiceMessage("61 2 9999 8888", "hello", 30, 4).AddToXML(ref messages);
+            new EmailMessage("bob@example.org", "hi", 0, 42).AddToXML(ref messages);
+
+            XmlElement voice = (XmlElement)messages.ChildNodes[0];
+            Assert.Equal("61 2 9999 8888", voice.GetAttribute("PhoneNumber"));
+            Assert.Equal("30", voice.GetAttribute("Delay"));
+            XmlElement email = (XmlElement)messages.ChildNodes[1];
+            Assert.Equal("bob@example.org", email.GetAttribute("EmailAddress"));
+            Assert.Equal("42", email.GetAttribute("MessageID"));
+        }
+
+        [Fact]
+        public void RepliesKeepTheirReceivedTimeThroughXml()
+        {
+            SMSReply reply = new SMSReply { MessageText = "yes", Received = DateTime.Now.AddHours(-2) };
+            XmlSerializer serializer = new XmlSerializer(typeof(SMSReply));
+            StringWriter xml = new StringWriter();
+
+            serializer.Serialize(xml, reply);
+            SMSReply loaded = (SMSReply)serializer.Deserialize(new StringReader(xml.ToString()));
+
+            Assert.InRange(loaded.Received, reply.Received.AddSeconds(-2), reply.Received.AddSeconds(2));
+        }
+
+        [Fact]
+        public void SchedulesDelayTheFirstSendToTheChosenWeekdayAndPostTheirRule()
+        {
+            StandIn.Reset();
+            DateTime start = DateTime.Today.AddDays(10);
+            DateTime chosen = start.AddDays(3);
+            LorleDor.Schedule.DayOfWeek day = (LorleDor.Schedule.DayOfWeek)Enum.Parse(typeof(LorleDor.Schedule.DayOfWeek), chosen.DayOfWeek.ToString());
+            double expected = (chosen.AddHours(9) - DateTime.Now).TotalSeconds;
+
+            MonthlyDayRecurrence monthly = new MonthlyDayRecurrence { StartDate = start, SendTime = new TimeValue(9, 0), Day = day };
+            YearlyDayRecurrence yearly = new YearlyDayRecurrence { StartDate = start, SendTime = new TimeValue(9, 0), Day = day };
+            Assert.InRange(monthly.FirstDelay, expected - 5, expected + 5);
+            Assert.InRange(yearly.FirstDelay, expected - 5, expected + 5);
+
+            // every weekday goes as a weekly rule, the day mask then one week, and an indefinite
+            // one still has a positive duration
+            VoiceMessage message = new VoiceMessage("+61412345678", "hi", 0, 5) { Recurring = new WeekDayRecurrence() };
+            Assert.Matches("^WW 5 V\\+61412345678 \\d+ \\d+ 31 1 0 hi$", message.PostString());
         }
     }
 }
