@@ -155,9 +155,7 @@ namespace LorleDor.Diagnostics
 			try
 			{
 				text = string.Format(Format, args);
-				if (!string.IsNullOrEmpty(_Source))
-					EventLog.WriteEntry(_Source, text, Type == LogEntryType.Error ? EventLogEntryType.Error : EventLogEntryType.Information);
-				RaiseWriteLog(text);
+				WriteLine(Type, text);
 			}
 			catch (Exception e)
 			{

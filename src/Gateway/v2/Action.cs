@@ -159,8 +159,8 @@ namespace LorleDor.Gateway.v2
                         if (broken[0].Trim().Length == 0 || broken[0].IndexOf(' ') == 0)
                             throw new InvalidResponseException();
                         // check if this is a v2 response message
-                        // A line that is only the code has no space after it.
-                        string retValText = (broken[0].IndexOf(' ') < 0 ? broken[0] : broken[0].Substring(0, broken[0].IndexOf(' '))).Trim();
+                        // The code runs to the first space, or is the whole line when it has none.
+                        string retValText = broken[0].Split(' ')[0].Trim();
                         RetVal.ReturnValue = int.Parse(retValText);
                         RetVal.ReturnText = broken[0].Substring(retValText.Length).Trim();
 
