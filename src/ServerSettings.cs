@@ -34,7 +34,7 @@ namespace LorleDor
         private int _lastID;
         private int _batchSize = 100;
         private bool _testMode;
-        private TimeSpan _autoReceiveWaitTime = new TimeSpan(0, 5, 0);
+        private TimeSpan _autoReceiveWaitTime = _autoReceiveWaitTimeDefault;
         private TimeSpan _minCheckReplyInterval = new TimeSpan(0, 1, 0);
 
         private Servers _servers = new Servers();

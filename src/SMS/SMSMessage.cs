@@ -112,7 +112,7 @@ namespace LorleDor.SMS {
         public static int CreditCheckText(string MessageText) {
             int iRtn = 0;
             // A null text throws NullReferenceException here.
-            if (MessageText.Length > 160) {
+            if (MessageText.Length > Constants.SMSMessageLength) {
                 if (MessageController.Settings.SplitLongMessages) {
                     // With splitting on, the count comes from the real split so it matches what
                     // PostString sends.
@@ -121,7 +121,7 @@ namespace LorleDor.SMS {
                 else {
                     // Estimate: two parts for up to 306 characters, then one more per 153; for
                     // example 400 characters gives 2 + 247 / 153 = 3.
-                    iRtn = 2 + (MessageText.Length - 160 - 146 + 153) / 153;
+                    iRtn = 2 + (MessageText.Length - Constants.SMSMessageLength - Constants.NokiaBreakMessageFirst + Constants.NokiaBreakMessageNext) / Constants.NokiaBreakMessageNext;
                 }
             }
             else {
@@ -138,7 +138,7 @@ namespace LorleDor.SMS {
             // where avoidable.
             char[] splitchar = { ' ', '.', ',', '!', '%', '&', ')', '-', ';', ':' };
             // The first part holds at most 152 characters, leaving room for the "...(1/n)" suffix.
-            int iMessageLength = 152;
+            int iMessageLength = Constants.SMSBreakMessageFirst;
             string newSubString;
             string sLeftOverString = messageText;
             while (sLeftOverString.Length > 0) {
@@ -158,7 +158,7 @@ namespace LorleDor.SMS {
                 // REMOVE CHUNK FROM MESSAGE
                 sLeftOverString = sLeftOverString.Substring(iBreakPos).Trim();
                 // Later parts hold at most 155 characters, leaving room for the "(i/n)" prefix.
-                iMessageLength = 155;
+                iMessageLength = Constants.SMSBreakMessageNext;
             }
             return MessageList;
         }
@@ -169,7 +169,7 @@ namespace LorleDor.SMS {
             string sText = MessageText.Replace("\r", "");
             // The length checked is before carriage returns are removed, so text with "\r"
             // characters can split slightly early.
-            if (MessageController.Settings.SplitLongMessages && MessageText.Length > 160) {
+            if (MessageController.Settings.SplitLongMessages && MessageText.Length > Constants.SMSMessageLength) {
                 MessageList = GetSplitMessages(sText);
                 // The first part gets the "...(1/n)" suffix and every later part an "(i/n)"
                 // prefix.
@@ -198,8 +198,8 @@ namespace LorleDor.SMS {
                     (int)ValidityPeriod,
                     (DeliveryReport) ? 1 : 0,
                     sMessagePart);
-                // Each later part is sent 20 later than the one before, so the parts go in order.
-                iDelay += 20;
+                // Each later part is sent 20 seconds later than the one before, so the parts go in order.
+                iDelay += Constants.SMSBrokenMessageDelay;
             }
             // Removes only the leading newline, so parts are joined by a single "\n".
             return sRtn.TrimStart('\n');
