@@ -387,10 +387,7 @@ namespace LorleDor.Common
                 // one below.
                 if (File.Exists(filepath))
                 {
-                    // This typed instance is used only to give the serializer its type. The
-                    // deserialized list replaces it.
-                    var countries = new List<CountryDetails>();
-                    var xmlSerializer = new XmlSerializer(countries.GetType());
+                    var xmlSerializer = new XmlSerializer(typeof(List<CountryDetails>));
 
                     using (var reader = XmlReader.Create(filepath))
                     {
@@ -399,7 +396,7 @@ namespace LorleDor.Common
                         // built-in list is used unchanged.
                         if (xmlSerializer.CanDeserialize(reader))
                         {
-                            countries = (List<CountryDetails>)xmlSerializer.Deserialize(reader);
+                            var countries = (List<CountryDetails>)xmlSerializer.Deserialize(reader);
                             // Entries are applied in file order. If the file names the same
                             // country twice, the later entry's values overwrite the earlier ones.
                             countries.ForEach(newDetails =>

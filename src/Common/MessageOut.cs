@@ -127,7 +127,7 @@ namespace LorleDor.Common
 
         int _batchNumber;
         internal int BatchNumber {
-            get { return _batchNumber; ; }
+            get { return _batchNumber; }
             set { _batchNumber = value; }
         }
     }

@@ -95,7 +95,7 @@ namespace LorleDor.Diagnostics
 
             {
 
-                return (double)(stopTime - startTime) / (double)freq;
+                return (double)(stopTime - startTime) / freq;
 
             }
 
@@ -106,7 +106,7 @@ namespace LorleDor.Diagnostics
         {
             get
             {
-                return ((double)recordedTicks) / (double)freq;
+                return (double)recordedTicks / freq;
             }
             set
             {

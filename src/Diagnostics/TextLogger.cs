@@ -99,8 +99,7 @@ namespace LorleDor.Diagnostics
 				_Log.Refresh();
 				using (StreamReader sr = _Log.OpenText())
 				{
-					string Results = sr.ReadToEnd();
-					return Results;
+					return sr.ReadToEnd();
 				}
 			}
 		}

@@ -18,7 +18,7 @@ namespace LorleDor.Exceptions
 		{
 			// Code casts HResult back to ExceptionCodes, so anything else that writes HResult also
 			// changes Code.
-			HResult = (int)Enum.ToObject(typeof(ExceptionCodes), Code);
+			HResult = (int)Code;
 		}
 
 		/// <summary>
@@ -27,7 +27,7 @@ namespace LorleDor.Exceptions
 		/// </summary>
 		public MessagingException(String Message,  ActionTypes action, ExceptionCodes Code): base(Message)
 		{
-			HResult = (int)Enum.ToObject(typeof(ExceptionCodes), Code);
+			HResult = (int)Code;
 			this._actionType = action;
 		}
 

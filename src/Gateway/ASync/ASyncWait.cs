@@ -61,7 +61,7 @@ namespace LorleDor.Gateway.ASync
         {
             // _isExecuting is set after BeginInvoke, so a completion that reads it must not assume
             // it was true before the wait started.
-            _invoke.BeginInvoke(new TimeSpan(_waitTime.Ticks), new AsyncCallback(CallBack), null);
+            _invoke.BeginInvoke(_waitTime, new AsyncCallback(CallBack), null);
             _isExecuting = true;
         }
 

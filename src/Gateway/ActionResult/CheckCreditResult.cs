@@ -12,7 +12,7 @@ namespace LorleDor.Gateway.ActionResult {
         }
 
         internal CheckCreditResult(CreditReturn creditReturn)
-            : base(creditReturn as SuccessReturn) {
+            : base(creditReturn) {
             // Balance is copied only on success; otherwise it stays 0 and the account's balance is
             // left unchanged.
             if (creditReturn != null && creditReturn.Success) {

@@ -31,8 +31,7 @@ namespace LorleDor.UI.Editors
 				{
 					// Converts the value to the property's declared enum type before the list box
 					// gets it.
-					Enum temp = (Enum)Convert.ChangeType(value, context.PropertyDescriptor.PropertyType);
-					flagEnumCB.EnumValue = temp;
+					flagEnumCB.EnumValue = (Enum)Convert.ChangeType(value, context.PropertyDescriptor.PropertyType);
 					// Blocks until the drop-down closes, so the value is read afterwards.
 					edSvc.DropDownControl(flagEnumCB);
 					return flagEnumCB.EnumValue;
