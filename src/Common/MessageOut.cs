@@ -31,11 +31,11 @@ namespace LorleDor.Common
         }
 
         /// <summary>
-        /// Placeholder for PhoneNumber. Removes non-numeric 
+        /// PhoneNumber as it is posted. Removes non-numeric 
         /// characters other than leading +.
         /// </summary>
         [XmlIgnore, Browsable(false)]
-        internal string PhoneNumber2 {
+        internal string CleanPhoneNumber {
             get {
 
                 // Checks for a leading plus before stripping, because the regex removes it with
@@ -43,11 +43,11 @@ namespace LorleDor.Common
                 bool startsWithPlus = _phoneNumber.StartsWith("+");
                 // For example "+61 (4) 1234-5678" becomes "+614 12345678" with spaces removed,
                 // giving "+61412345678".
-                string number2 = Regex.Replace(_phoneNumber, @"[^\d]", "");
+                string cleanNumber = Regex.Replace(_phoneNumber, @"[^\d]", "");
                 if (startsWithPlus)
-                    number2 = string.Format("+{0}", number2);
+                    cleanNumber = string.Format("+{0}", cleanNumber);
 
-                return number2;
+                return cleanNumber;
             }
         }
 

@@ -32,9 +32,9 @@ namespace LorleDor.Common
         /// Builds a queue straight from the base list, skipping the override of Add, so no IDs or
         /// statuses change.
         /// </summary>
-        internal MessageQueue(List<MessageOut> fromPredicate)
+        internal MessageQueue(List<MessageOut> messages)
         {
-            base.AddRange(fromPredicate);
+            base.AddRange(messages);
         }
 
         internal MessageQueue(bool sentList)

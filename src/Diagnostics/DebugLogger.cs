@@ -6,7 +6,7 @@ namespace LorleDor.Diagnostics {
     /// </summary>
     public class DebugLogger : Logger {
         internal DebugLogger() { }
-        #region Overridded TraceLogger Methods
+        #region Overridden Logger Methods
         /// <summary>
         /// Every entry is passed on whatever its type; this logger has no verbosity filter.
         /// </summary>
@@ -46,7 +46,7 @@ namespace LorleDor.Diagnostics {
         }
         #endregion
 
-        #region Overridded Pubic Properties
+        #region Overridden Public Properties
 
         /// Return our log type.
         public override LogType Type {

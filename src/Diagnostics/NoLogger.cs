@@ -3,7 +3,7 @@ using System;
 namespace LorleDor.Diagnostics {
     public class NoLogger : Logger {
 
-        #region Overridded TraceLogger Methods
+        #region Overridden Logger Methods
         /// <summary>
         /// Text is passed on only when its entry type is no more verbose than the current
         /// Logger.Verbosity.
@@ -61,7 +61,7 @@ namespace LorleDor.Diagnostics {
         }
         #endregion
 
-        #region Overridded Pubic Properties
+        #region Overridden Public Properties
 
         /// Return our type as a non type.
         public override LogType Type {

@@ -40,12 +40,12 @@ namespace LorleDor.Email
 		internal override string PostString() {
 
 			// Fix cr/lf in message body
-			string MySMS = MessageText.Replace("\n", "\\n");
+			string messageBody = MessageText.Replace("\n", "\\n");
 
 			// A one-off or absent schedule posts six fields; a recurring one posts nine, starting
 			// with the schedule type.
 			if (Recurring == null || Recurring.Type == "OO") {
-				return string.Format("{0} {1} {2} {3} {4} {5}", MessageID, PhoneNumber, Delay, 0, 0, MySMS);
+				return string.Format("{0} {1} {2} {3} {4} {5}", MessageID, PhoneNumber, Delay, 0, 0, messageBody);
 			}
 			else {
                 // Overwrites Delay with the schedule's first delay, so calling this changes the
@@ -53,7 +53,7 @@ namespace LorleDor.Email
                 Delay = Recurring.FirstDelay;
 				// Recurring types other than "OO" are cast to Schedule.Recurrence; another subtype
 				// would throw InvalidCastException.
-				return string.Format("{0} {1} {2} {3} {4} {5} {6} {7} {8}", Recurring.Type, MessageID, PhoneNumber, Delay, ((Schedule.Recurrence)Recurring).Duration, ((Schedule.Recurrence)Recurring).Param1, ((Schedule.Recurrence)Recurring).Param2, 0, MySMS);
+				return string.Format("{0} {1} {2} {3} {4} {5} {6} {7} {8}", Recurring.Type, MessageID, PhoneNumber, Delay, ((Schedule.Recurrence)Recurring).Duration, ((Schedule.Recurrence)Recurring).Param1, ((Schedule.Recurrence)Recurring).Param2, 0, messageBody);
 			}
 		}
 

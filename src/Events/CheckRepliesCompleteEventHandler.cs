@@ -2,7 +2,7 @@ namespace LorleDor.Events
 {
 	/// <summary>
 	/// GetRepliesComplete event argument class.
-	/// <para>See the <seealso cref="MessageController.CheckRepliesComplete">CheckRepliesComplete</seealso> event</para>
+	/// <para>See the <seealso cref="Messaging.MessageController.CheckRepliesComplete">CheckRepliesComplete</seealso> event</para>
 	/// </summary>
 	public delegate void CheckRepliesCompleteEventHandler(object sender, CheckRepliesCompleteEventArgs e);
 

@@ -193,7 +193,7 @@ namespace LorleDor.SMS {
             foreach (string sMessagePart in MessageList) {
                 sRtn += String.Format("\n{0} {1} {2} {3} {4} {5}",
                     ID,
-                    PhoneNumber2,
+                    CleanPhoneNumber,
                     iDelay,
                     (int)ValidityPeriod,
                     (DeliveryReport) ? 1 : 0,

@@ -78,7 +78,7 @@ namespace LorleDor.Voice
             {
                 return String.Format("{0} V{1} {2} 0 0 {3}",
                     MessageID,
-                    PhoneNumber2,
+                    CleanPhoneNumber,
                     Delay,
                     MessageText);
             }
@@ -89,7 +89,7 @@ namespace LorleDor.Voice
             return String.Format("{0} {1} V{2} {3} {4} {5} {6} 0 {7}",
                 Recurring.Type,
                 MessageID,
-                PhoneNumber2,
+                CleanPhoneNumber,
                 Delay,
                 ((Schedule.Recurrence)Recurring).Duration,
                 Recurring.Param1,

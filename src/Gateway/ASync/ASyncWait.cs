@@ -87,7 +87,7 @@ namespace LorleDor.Gateway.ASync
 
         }
 
-        #region IAction Members
+        #region ASyncCommand Members
 
         public override ActionTypes ActionType
         {

@@ -6,7 +6,7 @@ namespace LorleDor.Gateway.ActionResult
 {
 	/// <summary>
     /// The results received on gateway after executing a GetReplies request.
-    /// This is used in the method <see cref="ServiceGateway.RetrieveNewReplies()"/>
+    /// This is used in the method <see cref="Messaging.MessageController.CheckReplies()"/>
 	/// </summary>
 	public class CheckRepliesResult : ActionResult
 	{
@@ -63,7 +63,7 @@ namespace LorleDor.Gateway.ActionResult
 		}
 
 		/// <summary>
-		/// The list of MO reply messages downloaded as a result of executing the <see cref="ServiceGateway.RetrieveNewReplies()"/> method
+		/// The list of MO reply messages downloaded as a result of executing the <see cref="Messaging.MessageController.CheckReplies()"/> method
 		/// </summary>
 		/// <returns>The list of MO reply messages downloaded (see <see cref="LorleDor.Common.MessageList"/>).  </returns>
 		/// <remarks>
@@ -77,7 +77,7 @@ namespace LorleDor.Gateway.ActionResult
 		}
 
 		/// <summary>
-		/// The list of MT delivery reports downloaded as a result of executing the <see cref="ServiceGateway.RetrieveNewReplies()"/> method
+		/// The list of MT delivery reports downloaded as a result of executing the <see cref="Messaging.MessageController.CheckReplies()"/> method
 		/// </summary>
 		/// <returns>The list of MT delivery report messages downloaded (see <see cref="LorleDor.Common.MessageList"/>).  </returns>
 		/// <remarks>
@@ -95,10 +95,10 @@ namespace LorleDor.Gateway.ActionResult
 		/// The result of the .NET WS confirming that the downloaded messages aren't being returned twice
 		/// </summary>
 		/// <remarks>
-		/// If you don't explicity call <see cref="ServiceGateway.ConfirmRepliesReceived()"/> then you 
-		/// will get the same replies in subsequent calls to <see cref="ServiceGateway.RetrieveNewReplies()"/>
-		/// If you don't intend to call <see cref="ServiceGateway.ConfirmRepliesReceived()"/> then you can 
-		/// set the property <see cref="Account.AutoConfirmReplies"/> to true which will then automatically 
+		/// If you don't explicity call <see cref="Messaging.MessageController.ConfirmReplies()"/> then you 
+		/// will get the same replies in subsequent calls to <see cref="Messaging.MessageController.CheckReplies()"/>
+		/// If you don't intend to call <see cref="Messaging.MessageController.ConfirmReplies()"/> then you can 
+		/// set the property <see cref="ServerSettings.AutoConfirm"/> to true which will then automatically 
 		/// confirm your checkreplies.
 		/// </remarks>
 		public ConfirmRepliesResult ConfirmationResult

@@ -135,13 +135,13 @@ namespace LorleDor.Gateway.v2
                         }
                     }
 
-                    XmlDocument myDoc1 = new XmlDocument();
-                    myDoc1.LoadXml(Response);
-                    XmlDocument myDoc = new XmlDocument();
-                    myDoc.LoadXml(ReformatNode<XmlElement>(myDoc1.DocumentElement).OuterXml);
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(Response);
+                    XmlDocument lowerCaseDoc = new XmlDocument();
+                    lowerCaseDoc.LoadXml(ReformatNode<XmlElement>(responseDoc.DocumentElement).OuterXml);
                     // despite our attempt to create valid XML, the actual body tag is still unparsed...
-                    XmlNode body = myDoc.GetElementsByTagName("body")[0];
-                    XmlNode head = myDoc.GetElementsByTagName("head")[0];
+                    XmlNode body = lowerCaseDoc.GetElementsByTagName("body")[0];
+                    XmlNode head = lowerCaseDoc.GetElementsByTagName("head")[0];
                     string bodytext = body.InnerText.Trim();
                     string headtext = head["title"].InnerText;
                     // can end with a carriage return and '.'... get rid of it

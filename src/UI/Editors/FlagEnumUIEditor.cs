@@ -51,9 +51,9 @@ namespace LorleDor.UI.Editors
 		private int _value;
 		private string _caption;
 
-		public FlagCheckedListBoxItem(int v, string c)
+		public FlagCheckedListBoxItem(int value, string caption)
 		{
-			this.Value = v; this.Caption = c;
+			this.Value = value; this.Caption = caption;
 		}
 		public override string ToString()
 		{
