@@ -43,7 +43,7 @@ namespace LorleDor.Common
         /// </summary>
         /// <param name="Prefix">Country's phone number prefix - see <see cref="CountryDetails.Prefix"/></param>
         /// <returns>Country details, null if no matching country found for the prefix</returns>
-        public CountryDetails this[int Prefix]
+        public new CountryDetails this[int Prefix]
         {
             get
             {
