@@ -11,12 +11,12 @@ namespace LorleDor.Diagnostics
 	public class TextLogger: Logger
 	{
 		//NOTE: This presents a problem for static logs that are passed to two or more static objects.
-		private static readonly object SyncRoot = new object();
-		
 		/// <summary>
 		/// Shared by every instance, so all text loggers in the process serialize file access
 		/// through one lock.
 		/// </summary>
+		private static readonly object SyncRoot = new object();
+		
 		private FileInfo _Log;
 
 		internal TextLogger()
@@ -68,11 +68,11 @@ namespace LorleDor.Diagnostics
 		}
 
 		/// <summary>
-		/// Writes the log line as type TraceListenerLevel.
+		/// Writes the log line as the given LogEntryType.
 		/// </summary>
-		/// <param name="type">The level of logging to log the message as.</param>
-		/// <param name="text">The text to log.</param>
-		/// <param name="args">The args for the Text parameter.</param>
+		/// <param name="Type">The level of logging to log the message as.</param>
+		/// <param name="Format">The format of the text to log.</param>
+		/// <param name="args">The args for the Format parameter.</param>
 		public override void WriteLine(LogEntryType Type, string Format, params object[] args)
 		{
 			if ((int)Logger.Verbosity < (int)Type) return;

@@ -29,10 +29,10 @@ namespace LorleDor.Diagnostics
 
 
 		/// <summary>
-		/// Writes the log line as type TraceListenerLevel.
+		/// Writes the log line as the given LogEntryType.
 		/// </summary>
-		/// <param name="type">The level of logging to log the message as.</param>
-		/// <param name="text">The text to log.</param>
+		/// <param name="Type">The level of logging to log the message as.</param>
+		/// <param name="Text">The text to log.</param>
 		public override void WriteLine(LogEntryType Type, string Text)
 		{
 			if ((int)Logger.Verbosity < (int)Type) return;
@@ -53,11 +53,11 @@ namespace LorleDor.Diagnostics
 		}
 
 		/// <summary>
-		/// Writes the log line as type TraceListenerLevel.
+		/// Writes the log line as the given LogEntryType.
 		/// </summary>
-		/// <param name="type">The level of logging to log the message as.</param>
-		/// <param name="text">The text to log.</param>
-		/// <param name="args">The args for the Text parameter.</param>
+		/// <param name="Type">The level of logging to log the message as.</param>
+		/// <param name="Format">The format of the text to log.</param>
+		/// <param name="args">The args for the Format parameter.</param>
 		public override void WriteLine(LogEntryType Type, string Format, params object[] args)
 		{
 			if ((int)Logger.Verbosity < (int)Type) return;

@@ -20,7 +20,7 @@ namespace LorleDor.Gateway.v2 {
 
         #endregion
 
-        #region Overriden Properties
+        #region Overridden Properties
 
         public override LorleDor.Gateway.ActionTypes ActionType {
             get { return LorleDor.Gateway.ActionTypes.CheckCredit; }

@@ -26,7 +26,7 @@ namespace LorleDor.Gateway.v2 {
 
         #endregion
 
-        #region Overriden Properties
+        #region Overridden Properties
 
         public override ActionTypes ActionType {
             get { return ActionTypes.CheckReplies; }
