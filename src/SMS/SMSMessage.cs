@@ -198,7 +198,8 @@ namespace LorleDor.SMS {
                     (int)ValidityPeriod,
                     (DeliveryReport) ? 1 : 0,
                     sMessagePart);
-                // Each later part is sent 20 seconds later than the one before, so the parts go in order.
+                // Each later part is sent 20 seconds later than the one before, so the parts go
+                // in order.
                 iDelay += Constants.SMSBrokenMessageDelay;
             }
             // Removes only the leading newline, so parts are joined by a single "\n".
